@@ -1,0 +1,77 @@
+using UnityEngine;
+
+public class EventListen2DialogPause : MonoBehaviour
+{
+    public UnityEngine.GameObject btnContinue;
+    public UnityEngine.GameObject btnRestart;
+    public UnityEngine.GameObject btnSetting;
+    public UnityEngine.GameObject btnQuit;
+
+	void Awake()
+    {	
+		// 注册事件监听
+		if (btnContinue)
+		{
+			UIEventListener.Get(btnContinue).onClick = Continue;
+		}
+		if (btnRestart)
+		{
+			UIEventListener.Get(btnRestart).onClick = Restart;
+		}
+		if (btnSetting)
+		{
+			UIEventListener.Get(btnSetting).onClick = ShowSetting;
+		}
+		if (btnQuit)
+		{
+			UIEventListener.Get(btnQuit).onClick = Quit;
+		}
+        // Reports a pause to analytics on creation; every exit path below reports Resume first to
+        // balance it.
+        UMengConstant.Pause();
+    }
+    void Update()
+    {
+        // The back key acts the same as the continue button.
+        if (Input.GetKeyUp(KeyCode.Escape))
+        {
+            Continue(null);
+        }
+    }
+	
+	void Continue(GameObject button)
+	{
+        UMengConstant.Resume();
+		RaceManager.instance.raceUI.ContinueRace();
+    }
+
+    void Restart(GameObject button)
+    {
+        UMengConstant.Resume();
+
+        int currentIndex = PayLogic.GetCurrentLevelIndex(RaceConfig.raceMode);
+        LevelInfo levelinfo = RaceConfig.GetLevelInfo(currentIndex, RaceConfig.raceMode);
+        // A restart is reported to analytics as a new start of the current level.
+        UMengConstant.StartLevel(levelinfo.Id);
+        
+		RaceManager.instance.raceUI.RestartRace();
+    }
+
+    void ShowSetting(GameObject button)
+    {
+        UMengConstant.Resume();
+		RaceManager.instance.raceUI.ShowSettingWindow();
+    }
+
+    void Quit(GameObject button)
+    {
+        UMengConstant.Resume();
+
+        int currentIndex = PayLogic.GetCurrentLevelIndex(RaceConfig.raceMode);
+        LevelInfo levelinfo = RaceConfig.GetLevelInfo(currentIndex, RaceConfig.raceMode);
+        // Quitting mid race is reported as a failed level before returning to the main scene.
+        UMengConstant.FailLevel(levelinfo.Id);
+
+        Constant.LoadLevelByLoading("RaceScene", "MainScene");
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class PayIOS_KY : AbstractPayPlugin
+{
+	
+	override public void Pay (int payPointNum)
+	{
+	}
+	
+	override public bool HandleSuccessCode(string code)
+	{
+		bool result = true;
+		return result;
+	}
+	
+	override public int HandleFailedCode(string codeStr)
+	{
+		int result = 90;
+		return result;
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class RaceStatusRaceing : RaceStatusItem {
+	public RaceStatusRaceing(RaceManager mgr, RaceStatus next): base(mgr, next) {}
+	
+	public override void Enter(RaceStatus f) {
+		// resume timer 
+		mgr.ResumeTheTime();
+		// show ui
+		mgr.raceUI.ShowRacingWindow(f == RaceStatus.Ready);
+		// screen
+		mgr.ScreenNeverSleep();
+	}
+	
+	public override void Leave (RaceStatus to){
+		mgr.raceUI.HideRacingWindow();
+	}	
+	
+	public override void Update() {
+		// need sort cars 
+		mgr.UpdateStandings(false);
+		mgr.UpdateLapPlane();
+	}
+}
