@@ -416,7 +416,7 @@ public static class Constant
     /// </summary>
     public static void CheckDemoTime()
     {
-        DateTime? demoTime = UMengConstant.GetOnlineDemoTime();
+        DateTime? demoTime = PlatformUtil.GetOnlineDemoTime();
         if (null == demoTime)
         {
             isDemo = false;
@@ -445,7 +445,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_LAUNCH, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_LAUNCH, -1);
-            UMengConstant.onEvent("Step", "00-Start");
+            PlatformUtil.OnEvent("Step", "00-Start");
         }
     }
 
@@ -454,7 +454,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_COLOR, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_COLOR, -1);
-            UMengConstant.onEvent("Visit", "Color");
+            PlatformUtil.OnEvent("Visit", "Color");
         }
     }
 
@@ -463,7 +463,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_MAIN_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_MAIN_VIEW, -1);
-            UMengConstant.onEvent("Step", "01-Idle");
+            PlatformUtil.OnEvent("Step", "01-Idle");
         }
     }
 
@@ -472,7 +472,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_ABOUT_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_ABOUT_VIEW, -1);
-            UMengConstant.onEvent("Visit", "About");
+            PlatformUtil.OnEvent("Visit", "About");
         }
     }
 
@@ -481,7 +481,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_HELP_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_HELP_VIEW, -1);
-            UMengConstant.onEvent("Visit", "Help");
+            PlatformUtil.OnEvent("Visit", "Help");
         }
     }
 
@@ -490,7 +490,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_EXIT_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_EXIT_VIEW, -1);
-            UMengConstant.onEvent("Visit", "Exit");
+            PlatformUtil.OnEvent("Visit", "Exit");
         }
     }
 
@@ -499,7 +499,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_SETTING_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_SETTING_VIEW, -1);
-            UMengConstant.onEvent("Visit", "Setup");
+            PlatformUtil.OnEvent("Visit", "Setup");
         }
     }
 
@@ -511,7 +511,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_CLICK_LEVEL, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_CLICK_LEVEL, -1);
-            UMengConstant.onEvent("Step", "02-Click_Scene");
+            PlatformUtil.OnEvent("Step", "02-Click_Scene");
         }
     }
 
@@ -523,8 +523,8 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_LEVEL, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_LEVEL, -1);
-            UMengConstant.onEvent("Step", "03-Into_Scene");
-            UMengConstant.onEvent("Step", "04-Into_Scene_" + ts);
+            PlatformUtil.OnEvent("Step", "03-Into_Scene");
+            PlatformUtil.OnEvent("Step", "04-Into_Scene_" + ts);
         }
     }
 
@@ -535,7 +535,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_CLICK_CAR, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_CLICK_CAR, -1);
-            UMengConstant.onEvent("Step", "05-Click_Car");
+            PlatformUtil.OnEvent("Step", "05-Click_Car");
         }
     }
 
@@ -545,8 +545,8 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_CAR, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_CAR, -1);
-            UMengConstant.onEvent("Step", "06-Into_Car");
-            UMengConstant.onEvent("Step", "07-Into_Car_" + ts);
+            PlatformUtil.OnEvent("Step", "06-Into_Car");
+            PlatformUtil.OnEvent("Step", "07-Into_Car_" + ts);
         }
     }
 
@@ -555,7 +555,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_GARAGE_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_GARAGE_VIEW, -1);
-            UMengConstant.onEvent("Visit", "Garage");
+            PlatformUtil.OnEvent("Visit", "Garage");
         }
     }
 
@@ -564,7 +564,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_PERSONAL_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_PERSONAL_VIEW, -1);
-            UMengConstant.onEvent("Visit", "Person");
+            PlatformUtil.OnEvent("Visit", "Person");
         }
     }
 
@@ -583,9 +583,9 @@ public static class Constant
             if (PlayerPrefs.GetInt(KEY_IS_FIRST_CHANGE_HEAD, -1) < 0)
             {  
                 PlayerPrefs.SetInt(KEY_IS_FIRST_CHANGE_HEAD, 1);
-                UMengConstant.onEvent("Visit", "Head");
+                PlatformUtil.OnEvent("Visit", "Head");
             }
-            UMengConstant.onEvent("Head", headCurrent);
+            PlatformUtil.OnEvent("Head", headCurrent);
         }
 
         string nameCurrent = PlayerPrefs.GetString(KEY_HERO_NAME, VAL_HERO_NAME_DEFAULT);
@@ -594,7 +594,7 @@ public static class Constant
             if (PlayerPrefs.GetInt(KEY_IS_FIRST_CHANGE_NAME, -1) < 0)
             {
                 PlayerPrefs.SetInt(KEY_IS_FIRST_CHANGE_NAME, 1);
-                UMengConstant.onEvent("Visit", "Name");
+                PlatformUtil.OnEvent("Visit", "Name");
             }
         }
     }
@@ -604,7 +604,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_STORE_VIEW, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_STORE_VIEW, -1);
-            UMengConstant.onEvent("Visit", "Shop");
+            PlatformUtil.OnEvent("Visit", "Shop");
         }
     }
 
@@ -622,7 +622,7 @@ public static class Constant
                 if (result.StartsWith("success") || (PayConstant.payWay == 1 && !result.EndsWith("401")))
                 {
                     PlayerPrefs.SetInt(KEY_IS_FIRST_COIN_BUY, -1);
-                    UMengConstant.onEvent("Visit", "CoinBuy");
+                    PlatformUtil.OnEvent("Visit", "CoinBuy");
                 }
             }
         }
@@ -633,7 +633,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_CLICK_CAR_UP, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_CLICK_CAR_UP, -1);
-            UMengConstant.onEvent("Step", "08-Click_CarUp");
+            PlatformUtil.OnEvent("Step", "08-Click_CarUp");
         }
     }
 
@@ -642,7 +642,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_CAR_UP, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_CAR_UP, -1);
-            UMengConstant.onEvent("Step", "09-Into_CarUp");
+            PlatformUtil.OnEvent("Step", "09-Into_CarUp");
         }
     }
 
@@ -653,7 +653,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_CLICK_START, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_CLICK_START, -1);
-            UMengConstant.onEvent("Step", "10-Click_Start");
+            PlatformUtil.OnEvent("Step", "10-Click_Start");
         }
     }
 
@@ -667,20 +667,20 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_RACE_BEFORE_ANIMATION, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_RACE_BEFORE_ANIMATION, -1);
-            UMengConstant.onEvent("Step", "11-Into_Start");
-            UMengConstant.onEvent("Step", "12-Into_Start_" + ts);
+            PlatformUtil.OnEvent("Step", "11-Into_Start");
+            PlatformUtil.OnEvent("Step", "12-Into_Start_" + ts);
         }
 
         /* 进入某道路 */
         int index = PayLogic.GetCurrentLevelIndex(RaceConfig.raceMode);
         LevelInfo levelInfo = RaceConfig.GetLevelInfo(index, RaceConfig.raceMode);
-        UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_Play");
+        PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_Play");
         // The per-level flag moves from 1 (never entered) to -1 (entered once) and then to -2 on
         // later entries. Only the first entry sends "_Into".
         if (PlayerPrefs.GetInt(GetKeyLevelFirst(RaceConfig.raceMode, index), 1) > 0)
         {
             PlayerPrefs.SetInt(GetKeyLevelFirst(RaceConfig.raceMode, index), -1);
-            UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_Into");
+            PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_Into");
         }
         else
         {
@@ -694,7 +694,7 @@ public static class Constant
             if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_RACE_BY_CAREER, 1) > 0)
             {
                 PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_RACE_BY_CAREER, -1);
-                UMengConstant.onEvent("Visit", "RaceMode1");
+                PlatformUtil.OnEvent("Visit", "RaceMode1");
             }
         }
         else if (RaceConfig.raceMode.Equals("quick"))
@@ -702,7 +702,7 @@ public static class Constant
             if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_RACE_BY_QUICK, 1) > 0)
             {
                 PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_RACE_BY_QUICK, -1);
-                UMengConstant.onEvent("Visit", "RaceMode2");
+                PlatformUtil.OnEvent("Visit", "RaceMode2");
             }
         }
     }
@@ -712,7 +712,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_RACE_AFTER_ANIMATION, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_RACE_AFTER_ANIMATION, -1);
-            UMengConstant.onEvent("Step", "13-Into_Race");
+            PlatformUtil.OnEvent("Step", "13-Into_Race");
         }
     }
 
@@ -721,7 +721,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_INTO_GUIDE, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_INTO_GUIDE, -1);
-            UMengConstant.onEvent("Step", "14-Into_Guide");
+            PlatformUtil.OnEvent("Step", "14-Into_Guide");
         }
     }
 
@@ -730,7 +730,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_CLICK_GUIDE, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_CLICK_GUIDE, -1);
-            UMengConstant.onEvent("Step", "15-Click_Guide");
+            PlatformUtil.OnEvent("Step", "15-Click_Guide");
         }
     }
 
@@ -739,7 +739,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_END_GUIDE, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_END_GUIDE, -1);
-            UMengConstant.onEvent("Step", "16-End_Guide");
+            PlatformUtil.OnEvent("Step", "16-End_Guide");
         }
     }
 
@@ -748,7 +748,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_USE_N2O, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_USE_N2O, -1);
-            UMengConstant.onEvent("Visit", "N2");
+            PlatformUtil.OnEvent("Visit", "N2");
         }
     }
 
@@ -757,7 +757,7 @@ public static class Constant
         if (PlayerPrefs.GetInt(KEY_IS_FIRST_END_RACE, 1) > 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_END_RACE, -1);
-            UMengConstant.onEvent("Step", "17-End_Race");
+            PlatformUtil.OnEvent("Step", "17-End_Race");
         }
     }
 
@@ -771,10 +771,10 @@ public static class Constant
         if (PlayerPrefs.GetInt(GetKeyLevelFirstPass(levelInfo.Id), -1) < 0)
         {
             PlayerPrefs.SetInt(GetKeyLevelFirstPass(levelInfo.Id), 1);
-            UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_Pass");
+            PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_Pass");
             // Reports how many times the level had been played when it was first passed, read from
             // the play-count key; a missing count reports 0, as in "Race_3_0".
-            UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_" + PlayerPrefs.GetInt(GetKeyLevelPlayCount(levelInfo.Id), 0));
+            PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_" + PlayerPrefs.GetInt(GetKeyLevelPlayCount(levelInfo.Id), 0));
         }
 
         // The key includes the result string, so gold, silver and copper each fire once per level.
@@ -784,15 +784,15 @@ public static class Constant
             PlayerPrefs.SetInt(GetKeyLevelFirstPassResult(levelInfo.Id, result), 1);
             if ("gold".Equals(result))
             {
-                UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_Cup1");
+                PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_Cup1");
             }
             else if ("silver".Equals(result))
             {
-                UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_Cup2");
+                PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_Cup2");
             }
             else if ("copper".Equals(result))
             {
-                UMengConstant.onEvent("Pass", "Race_" + levelInfo.Seq + "_Cup3");
+                PlatformUtil.OnEvent("Pass", "Race_" + levelInfo.Seq + "_Cup3");
             }
         }
 
@@ -808,11 +808,11 @@ public static class Constant
         if (passCount == RaceConfig.LevelShowList2Career.Count && PlayerPrefs.GetInt(KEY_IS_FIRST_ALL_CAREER_LEVEL_PASS, -1) < 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_ALL_CAREER_LEVEL_PASS, 1);
-            UMengConstant.onEvent("Pass", "Race_98_PASS");
+            PlatformUtil.OnEvent("Pass", "Race_98_PASS");
 
             if (PlayerPrefs.GetInt(KEY_IS_FIRST_ALL_QUICK_LEVEL_PASS, -1) > 0)
             {
-                UMengConstant.onEvent("Pass", "Race_00_PASS");
+                PlatformUtil.OnEvent("Pass", "Race_00_PASS");
             }
         }
     }
@@ -826,11 +826,11 @@ public static class Constant
         if (passCount == RaceConfig.LevelShowList2Quick.Count && PlayerPrefs.GetInt(KEY_IS_FIRST_ALL_QUICK_LEVEL_PASS, -1) < 0)
         {
             PlayerPrefs.SetInt(KEY_IS_FIRST_ALL_QUICK_LEVEL_PASS, 1);
-            UMengConstant.onEvent("Pass", "Race_99_PASS");
+            PlatformUtil.OnEvent("Pass", "Race_99_PASS");
 
             if (PlayerPrefs.GetInt(KEY_IS_FIRST_ALL_CAREER_LEVEL_PASS, -1) > 0)
             {
-                UMengConstant.onEvent("Pass", "Race_00_PASS");
+                PlatformUtil.OnEvent("Pass", "Race_00_PASS");
             }
         }
     }

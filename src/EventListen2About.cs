@@ -45,7 +45,7 @@ public class EventListen2About : MonoBehaviour
         }
         if (txtVer != null)
         {
-            txtVer.text = UMengConstant.GetVersionName();
+            txtVer.text = PlatformUtil.GetVersionName();
         }
         // On the UC channel the whole contact panel is hidden and the labels are left untouched.
         if (PlatformUtil.IsUCChannel())
@@ -90,7 +90,7 @@ public class EventListen2About : MonoBehaviour
 
     void Feedback(GameObject button)
     {
-        UMengConstant.FeedBack();
+        PlatformUtil.ShowFeedBack();
     }
     double time01 = 0,time02 = 0;
     int clickCount = 0;

@@ -28,7 +28,7 @@ public class EventListen2DialogPause : MonoBehaviour
 		}
         // Reports a pause to analytics on creation; every exit path below reports Resume first to
         // balance it.
-        UMengConstant.Pause();
+        PlatformUtil.Pause();
     }
     void Update()
     {
@@ -41,36 +41,36 @@ public class EventListen2DialogPause : MonoBehaviour
 	
 	void Continue(GameObject button)
 	{
-        UMengConstant.Resume();
+        PlatformUtil.Resume();
 		RaceManager.instance.raceUI.ContinueRace();
     }
 
     void Restart(GameObject button)
     {
-        UMengConstant.Resume();
+        PlatformUtil.Resume();
 
         int currentIndex = PayLogic.GetCurrentLevelIndex(RaceConfig.raceMode);
         LevelInfo levelinfo = RaceConfig.GetLevelInfo(currentIndex, RaceConfig.raceMode);
         // A restart is reported to analytics as a new start of the current level.
-        UMengConstant.StartLevel(levelinfo.Id);
+        PlatformUtil.StartLevel(levelinfo.Id);
         
 		RaceManager.instance.raceUI.RestartRace();
     }
 
     void ShowSetting(GameObject button)
     {
-        UMengConstant.Resume();
+        PlatformUtil.Resume();
 		RaceManager.instance.raceUI.ShowSettingWindow();
     }
 
     void Quit(GameObject button)
     {
-        UMengConstant.Resume();
+        PlatformUtil.Resume();
 
         int currentIndex = PayLogic.GetCurrentLevelIndex(RaceConfig.raceMode);
         LevelInfo levelinfo = RaceConfig.GetLevelInfo(currentIndex, RaceConfig.raceMode);
         // Quitting mid race is reported as a failed level before returning to the main scene.
-        UMengConstant.FailLevel(levelinfo.Id);
+        PlatformUtil.FailLevel(levelinfo.Id);
 
         Constant.LoadLevelByLoading("RaceScene", "MainScene");
     }

@@ -56,6 +56,7 @@ public class EventListen2IAP : MonoBehaviour {
 	
 	private void callBilling()
 	{
+		PlatformUtil.Instance.Pay_Oder(productId, "", "", "");
 	}
 	
 	public void OnRetry()

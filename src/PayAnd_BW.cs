@@ -9,7 +9,7 @@ public class PayAnd_BW : AbstractPayPlugin
 
     public override void Pay(int money)
     {
-        PlatformUtil.aii.PayBW(PaymentSettings.mf[money, 0], int.Parse(PaymentSettings.mf[money, 1]));
+        PlatformUtil.Instance.PayBW(PaymentSettings.PayPointInfo_BW[money, 0], int.Parse(PaymentSettings.PayPointInfo_BW[money, 1]));
     }
 
     public override bool HandleSuccessCode(string successCode)

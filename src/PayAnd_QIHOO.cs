@@ -5,6 +5,7 @@ public class PayAnd_QIHOO : AbstractPayPlugin
 {
 	override public void Pay(int payPointNum)
 	{
+		PlatformUtil.Instance.Pay_Oder(payPointNum.ToString(), "", "", "");
 	}
 	
 	override public bool HandleSuccessCode(string code)

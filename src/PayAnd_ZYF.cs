@@ -6,6 +6,7 @@ public class PayAnd_ZYF : AbstractPayPlugin
 
 	override public void Pay(int payPointNum)
 	{
+		PlatformUtil.Instance.Pay_Oder(payPointNum.ToString(), "", "", "");
 	}
 	
 	override public bool HandleSuccessCode(string code)

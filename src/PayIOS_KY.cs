@@ -5,6 +5,7 @@ public class PayIOS_KY : AbstractPayPlugin
 	
 	override public void Pay (int payPointNum)
 	{
+		PlatformUtil.Instance.Pay_Oder(payPointNum.ToString(), "", "", "");
 	}
 	
 	override public bool HandleSuccessCode(string code)

@@ -17,7 +17,7 @@ public class PayLogic {
 			if(PayConstant.needShowAlert){
 				text = "解锁 " + info.NameCN + " " + info.NameEN + "，购买仅需[ffee64]" + info.MoneyRMB + "元[-]，请点击确定按钮继续";
 			}
-			UMengConstant.onEvent("Pay", info.NameObj +"_Buy_" + PayConstant.payWayStr);
+			PlatformUtil.OnEvent("Pay", info.NameObj +"_Buy_" + PayConstant.payWayStr);
 			PayConstant.PayWithRMB(text, info.PayPointNum, callback, showIndex);
 		}
 	}
@@ -40,7 +40,7 @@ public class PayLogic {
 	public static void BuyLevel(LevelInfo info, PayConstant.PayDelegate callback){
 		string text = null;
 		if(info.MoneyCoin > 0){
-			UMengConstant.onEvent("LevelUnlockByCoin", info.Id + "_Unlock");
+			PlatformUtil.OnEvent("LevelUnlockByCoin", info.Id + "_Unlock");
 			if(PayConstant.needShowAlert){
 				text = "解锁需花费[ffee64]" + info.MoneyCoin +"金币[-]，确定购买吗？";
 			}
@@ -73,7 +73,7 @@ public class PayLogic {
 				text = "土豪套餐含终极车辆布加迪并送价值10元的金币20万，购买仅需[ffee64]"+ chargeInfo.rmb +"[-]元，请点击确定按钮继续";
 			}
 			PayConstant.PayWithRMB(text, 4, callback, chargeInfo.coins);
-			UMengConstant.onEvent("Pay", "Rich_Buy_"+PayConstant.payWayStr);
+			PlatformUtil.OnEvent("Pay", "Rich_Buy_"+PayConstant.payWayStr);
 		}else{
 			EventListen2DialogAlert.ShowDialog2Warning("亲，土豪套餐您已经拥有了，不需再买了哦～ 您可使用终极跑车布加迪参加比赛啦，快去吧～");
 		}

@@ -216,7 +216,7 @@ public class PlatformUtil
 
     public static DateTime? GetOnlineDemoTime()
     {
-        string val = UMengConstant.GetConfigParams("switch_demo", true);
+        string val = PlatformUtil.GetConfigParams("switch_demo", true);
         if (!string.IsNullOrEmpty(val))
         {
             string[] array = val.Split(new char[] { '_' });

@@ -1,6 +1,0 @@
-public abstract class AbstractPlatformPay 
-{
-    protected AbstractPlatformPay()
-    {
-    }
-}

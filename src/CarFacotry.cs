@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CarFacotry {
+	public static GameObject CreateCar(string name, Vector3 position, Quaternion rotation) {
+		return null;
+	}
+}

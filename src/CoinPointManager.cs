@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CoinPointManager : MonoBehaviour
+{
+	public void Reset()
+	{
+	}
+}

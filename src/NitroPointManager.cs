@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class NitroPointManager : MonoBehaviour
+{
+	public void Eat(GameObject item)
+	{
+	}
+
+	public void Reset()
+	{
+	}
+}

@@ -1,0 +1,3 @@
+public class WMCar_3 : WMCar
+{
+}
