@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Starts level 0 as the game would on the phone and runs its race for a bounded number of
+/// frames, printing each race status and the standings.
+/// </summary>
+public static class Program
+{
+	const float FRAME = 0.02f;
+	const int MAX_FRAMES = 30000;	// 10 minutes of race
+
+	public static int Main()
+	{
+		SceneBuilder.Build();
+		RaceManager mgr = SceneBuilder.StartLevel(0);
+		RaceConfig config = RaceManager.levelConfig;
+		Console.WriteLine("Level 0: " + Application.loadedLevelName + ", " + config.circles + " laps, "
+			+ mgr.PlayerCount + " racers, lap " + mgr.RoadDistance.ToString("0.0"));
+
+		// the hero holds the accelerator, as a player would
+		GameObject accel = ((RaceUIBase)mgr.raceUI).btnAccel;
+		RaceStatus status = RaceStatus.Invalid;
+		float nextStandings = 0f;
+		for (int frame = 0; frame < MAX_FRAMES; frame++)
+		{
+			if (mgr.Status != status)
+			{
+				status = mgr.Status;
+				Console.WriteLine(Time.realtimeSinceStartup.ToString("0.00") + "s " + status);
+				if (status == RaceStatus.Racing) UIEventListener.Get(accel).onPress(accel, true);
+				if (status == RaceStatus.Stoped) break;
+			}
+			if (status == RaceStatus.Racing && Time.time >= nextStandings)
+			{
+				nextStandings = Time.time + 10f;
+				PrintStandings(mgr);
+			}
+			EngineHost.Step(FRAME);
+		}
+		PrintStandings(mgr);
+		Console.WriteLine("Coins in the bank: " + PayConstant.CoinBank);
+		return 0;
+	}
+
+	static void PrintStandings(RaceManager mgr)
+	{
+		foreach (RaceRegister r in mgr.registers)
+		{
+			string time = r.finished ? Utils.convertTime2String(r.totalTime) : "--:--.--";
+			Console.WriteLine("  " + (r.standing + 1) + ". " + r.vehicle.namePlayer + "  lap " + Math.Min(r.currentLap + 1, RaceManager.levelConfig.circles)
+				+ "  left " + r.leftDistance.ToString("0") + "  " + time);
+		}
+	}
+}
