@@ -88,12 +88,11 @@ namespace UnityEngine
 			}
 		}
 
+		// On the ground (isGrounded), but there are no colliders to hit.
 		public bool GetGroundHit(out WheelHit hit)
 		{
 			hit = new WheelHit();
-			hit.normal = transform.up;
-			hit.point = transform.position - hit.normal * radius;
-			return true;
+			return false;
 		}
 	}
 
