@@ -15,7 +15,7 @@ public class ScreenTests : GameTest
 	}
 
 	// The main scene's UIRoot, its start-up run.
-	static EventListen2Main Main()
+	static EventListen2Main OpenMain()
 	{
 		GameObject root = Ui.Root();
 		EventListen2Main main = root.AddComponent<EventListen2Main>();
@@ -69,7 +69,7 @@ public class ScreenTests : GameTest
 		PlayerPrefs.SetInt("music_switch", 0);
 		EngineHost.SetDevice("Pay_GetUMengMainChannelID", "MM_1");
 		EngineHost.SetConfigParam("switch_demo#MM_1", DemoDate(2));
-		EventListen2Main main = Main();
+		EventListen2Main main = OpenMain();
 		Assert.Equal(0, GameSettings.MusicSwitch);
 		Assert.True(Constant.isDemo);
 		EventListen2About about = OpenAbout(main);
@@ -77,7 +77,7 @@ public class ScreenTests : GameTest
 
 		EngineHost.SetConfigParam("switch_demo#MM_1", DemoDate(-2));
 		Object.DestroyImmediate(main.gameObject);
-		Main();
+		OpenMain();
 		Assert.False(Constant.isDemo);
 		Assert.Equal(1, Events("Step", "00-Start"));
 		Assert.Equal(1, Events("Step", "01-Idle"));
@@ -89,7 +89,7 @@ public class ScreenTests : GameTest
 		EngineHost.SetDevice("GetVersionName", "2.1.07");
 		EngineHost.SetDevice("Pay_GetUMengMainChannelID", "MM_1");
 		EngineHost.SetConfigParam("switch_demo#MM_1", DemoDate(2));
-		EventListen2Main main = Main();
+		EventListen2Main main = OpenMain();
 		EventListen2About about = OpenAbout(main);
 		Assert.Equal("2.1.07", about.txtVer.text);
 		Assert.Equal("试玩版", about.labelTitle.text);
@@ -109,7 +109,7 @@ public class ScreenTests : GameTest
 	{
 		EngineHost.SetDevice("GetVersionName", "2.1.07");
 		EngineHost.SetDevice("Pay_GetUMengMainChannelID", "MM_2200018292");
-		EventListen2About about = OpenAbout(Main());
+		EventListen2About about = OpenAbout(OpenMain());
 		Assert.False(about.panelInformation.activeSelf);
 		Assert.Equal("QQ:", about.txtQQGroup.text);
 		Assert.NotEqual("试玩版", about.labelTitle.text);
@@ -159,7 +159,7 @@ public class ScreenTests : GameTest
 	public void DeadDialogQuitsOrOpensAbout()
 	{
 		EngineHost.SetDevice("Pay_GetUMengMainChannelID", "MM_1");
-		EventListen2Main main = Main();
+		EventListen2Main main = OpenMain();
 		Ui.AlertPrefab();
 		EventListen2DialogAlert.ShowDeadDialog();
 		Ui.Click(Ui.Alert().btnCancel);
