@@ -120,21 +120,23 @@ public static class SceneBuilder
 	}
 
 	/// <summary>
-	/// Where waypoint i of the forward loop lies, and the way it faces.
+	/// The point of the forward loop that far along the circle from the start (negative: behind
+	/// it), and the way the road runs there. The waypoints lie on it, WAYPOINTS evenly apart.
 	/// </summary>
-	public static Vector3 WaypointPosition(int i)
+	public static Vector3 RoadPoint(float distance)
 	{
-		return OnCircle(2.0 * System.Math.PI * i / WAYPOINTS, 0f);
+		double a = distance / ROAD_RADIUS;
+		return new Vector3(ROAD_RADIUS * (1f - (float)System.Math.Cos(a)), 0f, ROAD_RADIUS * (float)System.Math.Sin(a));
 	}
 
-	static Vector3 OnCircle(double angle, float height)
+	public static Quaternion RoadRotation(float distance)
 	{
-		return new Vector3(ROAD_RADIUS * (1f - (float)System.Math.Cos(angle)), height, ROAD_RADIUS * (float)System.Math.Sin(angle));
+		return Quaternion.Euler(0f, distance / ROAD_RADIUS * 180f / (float)System.Math.PI, 0f);
 	}
 
-	public static Quaternion WaypointRotation(int i)
+	public static float Circumference
 	{
-		return Quaternion.Euler(0f, 360f * i / WAYPOINTS, 0f);
+		get { return 2f * (float)System.Math.PI * ROAD_RADIUS; }
 	}
 
 	// Children named by number, added in text order ("0", "1", "10", "11", "2"...) as a scene
@@ -149,10 +151,10 @@ public static class SceneBuilder
 		foreach (string n in names)
 		{
 			int i = int.Parse(n);
-			int p = reverse ? (WAYPOINTS - i) % WAYPOINTS : i;
+			float d = Circumference * (reverse ? -i : i) / WAYPOINTS;
 			GameObject wp = Child(n, container);
-			wp.transform.position = WaypointPosition(p);
-			wp.transform.rotation = WaypointRotation(p) * Quaternion.Euler(0f, reverse ? 180f : 0f, 0f);
+			wp.transform.position = RoadPoint(d);
+			wp.transform.rotation = RoadRotation(d) * Quaternion.Euler(0f, reverse ? 180f : 0f, 0f);
 			WayPointItem item = wp.AddComponent<WayPointItem>();
 			item.LeftWide = WAYPOINT_WIDE;
 			item.RightWide = WAYPOINT_WIDE;
@@ -174,7 +176,7 @@ public static class SceneBuilder
 	{
 		GameObject go = Child(name, container);
 		go.layer = layer;
-		go.transform.position = OnCircle(distance / ROAD_RADIUS, 0.5f);
+		go.transform.position = RoadPoint(distance) + Vector3.up * 0.5f;
 		go.AddComponent<Collider>();
 		go.AddComponent<Renderer>();
 		return go;
