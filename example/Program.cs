@@ -47,9 +47,9 @@ public static class Program
 	{
 		foreach (RaceRegister r in mgr.registers)
 		{
-			string time = r.finished ? Utils.convertTime2String(r.totalTime) : "--:--.--";
-			Console.WriteLine("  " + (r.standing + 1) + ". " + r.vehicle.namePlayer + "  lap " + Math.Min(r.currentLap + 1, RaceManager.levelConfig.circles)
-				+ "  left " + r.leftDistance.ToString("0") + "  " + time);
+			string state = r.finished ? "finished " + Utils.convertTime2String(r.totalTime)
+				: "lap " + (r.currentLap + 1) + ", " + r.leftDistance.ToString("0") + " left";
+			Console.WriteLine("  " + (r.standing + 1) + ". " + r.vehicle.namePlayer + "  " + state);
 		}
 	}
 }

@@ -94,6 +94,9 @@ public class RaceUIBase : UserControlInput, RaceUI {
 	public void ShowPauseWindow() {
 		dialogPause = Instantiate(prefabDialogPause) as GameObject;
 		dialogPause.transform.parent = transform;
+		dialogPause.transform.localPosition = Vector3.zero;
+		dialogPause.transform.localRotation = Quaternion.identity;
+		dialogPause.transform.localScale = Vector3.one;
 	}
 
 	void ClosePauseWindow() {
