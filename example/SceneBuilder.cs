@@ -235,10 +235,12 @@ public static class SceneBuilder
 		mgr.crashEmitter.AddComponent<ParticleEmitter>();
 		mgr.nitroParticle = EngineHost.Prefab("Prefab/Race/NitroParticle");
 		mgr.nitroParticle.AddComponent<ParticleEmitter>();
+		mgr.nitroParticle.SetActive(false);	// the flames and rings show only when the car says
 		mgr.racerStanding = EngineHost.Prefab("Prefab/Race/RacerStanding");
 		Child("Number", mgr.racerStanding).AddComponent<UISprite>();
 		mgr.nitroRings = EngineHost.Prefab("Prefab/Race/NitroRings");
 		mgr.nitroRings.AddComponent<ParticleEmitter>();
+		mgr.nitroRings.SetActive(false);
 		mgr.prefabRaceUI = RaceUIPrefab();
 		mgr.roadDirectionMat = new Material();
 		return go;
