@@ -18,6 +18,11 @@ public class EventListen2ViewPersonal : MonoBehaviour
         headOriginal = PlayerPrefs.GetString(Constant.KEY_HERO_ICON, Constant.VAL_HERO_ICON_DEFAULT);
     }
 
+    void Start()
+    {
+        Constant.CheckFirstPersonalView();
+    }
+
     public void Back(GameObject btn)
     {
         Constant.CheckFirstPersonalChange(nameOriginal, headOriginal);

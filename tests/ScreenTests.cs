@@ -233,7 +233,7 @@ public class ScreenTests : GameTest
 		};
 		pick("head_u_02", false, null);
 		Assert.False(PlayerPrefs.HasKey("hero_icon"));
-		Assert.Equal(0, EngineHost.CallsOf("UMeng_OnEvent").Count);
+		Assert.Equal(1, EngineHost.CallsOf("UMeng_OnEvent").Count);
 		pick("head_u_02", true, null);
 		Assert.Equal("head_u_02", PlayerPrefs.GetString("hero_icon"));
 		pick("head_u_03", true, "Ann");
@@ -242,6 +242,7 @@ public class ScreenTests : GameTest
 		Assert.Equal(1, Events("Head", "head_u_03"));
 		Assert.Equal(1, Events("Visit", "Head"));
 		Assert.Equal(1, Events("Visit", "Name"));
+		Assert.Equal(1, Events("Visit", "Person"));
 	}
 
 	[Fact]
