@@ -56,7 +56,12 @@ public class RaceConfig {
 	// class variables ===============================
 	public static string raceMode = "career";
 	public static readonly string[] ROAD_NAMES = new string[] {"RaceScene_S01", "RaceScene_S02", "RaceScene_S03", "RaceScene_S04", "RaceScene_S05"};
-	public static RaceConfig[] LEVELS;
+	// the levels of the current race mode
+	public static RaceConfig[] LEVELS {
+		get { return raceMode.Equals("quick") ? quickLevels : careerLevels; }
+	}
+	static RaceConfig[] careerLevels;
+	static RaceConfig[] quickLevels;
 	public static List<string> LevelShowList2Career;
 	public static List<string> LevelShowList2Quick;
 	public static Dictionary<string, LevelInfo> LevelDictory2Career;
@@ -127,10 +132,8 @@ public class RaceConfig {
 		AddLevel(new LevelInfo("Q02", "quick", "计时快速赛", "海滨公路", "S01", "img_map_1", 2, 2, 60, 70, 90, false, 2, false, "GOLF",
 			2000, 1000, 500, 200, 500, 1, true, true, 0, 6, 0, Drivers(), 0, "0_255_0"), "quick");
 
-		LEVELS = new RaceConfig[LevelShowList2Career.Count];
-		for (int i = 0; i < LEVELS.Length; i++) {
-			LEVELS[i] = new RaceConfig(LevelDictory2Career[LevelShowList2Career[i]]);
-		}
+		careerLevels = Levels(LevelShowList2Career, LevelDictory2Career);
+		quickLevels = Levels(LevelShowList2Quick, LevelDictory2Quick);
 	}
 
 	// class helper
@@ -150,6 +153,14 @@ public class RaceConfig {
 			info.Locked = false;
 		}
 		levels[info.Id] = info;
+	}
+
+	static RaceConfig[] Levels(List<string> showList, Dictionary<string, LevelInfo> levels) {
+		RaceConfig[] configs = new RaceConfig[showList.Count];
+		for (int i = 0; i < configs.Length; i++) {
+			configs[i] = new RaceConfig(levels[showList[i]]);
+		}
+		return configs;
 	}
 
 	static VehicleInfo Driver(string name, string namePlayer, string imgHead, string nameVehicle, CarPaintInfo paint, EngineData engine) {
