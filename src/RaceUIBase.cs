@@ -24,6 +24,7 @@ public class RaceUIBase : UserControlInput, RaceUI {
 	public GameObject btnRight;
 	public GameObject btnAccel;
 	public GameObject btnBrake;
+	public GameObject btnHandBrake;
 	public UILabel txtLap;
 	// setting window =================
 	public UIToggle toggleMusic;
@@ -50,6 +51,7 @@ public class RaceUIBase : UserControlInput, RaceUI {
 		UIEventListener.Get(btnRight).onPress = OnRightPress;
 		UIEventListener.Get(btnAccel).onPress = OnAccelPress;
 		UIEventListener.Get(btnBrake).onPress = OnBrakePress;
+		UIEventListener.Get(btnHandBrake).onPress = OnHandBrakePress;
 		UIEventListener.Get(toggleMusic.gameObject).onClick = OnMusicToggle;
 		UIEventListener.Get(toggleSound.gameObject).onClick = OnSoundToggle;
 		UIEventListener.Get(toggleView.gameObject).onClick = OnViewToggle;
@@ -124,7 +126,8 @@ public class RaceUIBase : UserControlInput, RaceUI {
 
 	/// <summary>
 	/// Standings with times; then the hero's best rank and time for the level select screen, its
-	/// coins picked up plus the reward for its place, and the pass count and pass events.
+	/// coins picked up plus the reward for its place and for a new best time, and the pass count
+	/// and pass events.
 	/// </summary>
 	public void ShowFinishedWindow() {
 		finishedWindow.SetActive(true);
@@ -143,13 +146,14 @@ public class RaceUIBase : UserControlInput, RaceUI {
 		if(bestRank < 0 || rank < bestRank) {
 			PlayerPrefs.SetInt(key, rank);
 		}
+		int coins = hero.coins + info.Reward2ResultArray[hero.standing];
 		key = Constant.GetKeyLevelRecord(info.Id);
 		float record = PlayerPrefs.GetFloat(key, -1);
 		if(record < 0 || hero.totalTime < record) {
 			PlayerPrefs.SetFloat(key, hero.totalTime);
+			coins += info.Reward2NewRecord;
 		}
 		
-		int coins = hero.coins + info.Reward2ResultArray[hero.standing];
 		PayConstant.AddCoin2Bank(coins);
 		txtCoins.text = coins.ToString();
 		
@@ -240,6 +244,10 @@ public class RaceUIBase : UserControlInput, RaceUI {
 
 	void OnBrakePress(GameObject button, bool pressed) {
 		brakeKey = pressed;
+	}
+
+	void OnHandBrakePress(GameObject button, bool pressed) {
+		handBrake = pressed;
 	}
 
 	// setting window =================
