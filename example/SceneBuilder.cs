@@ -42,7 +42,7 @@ public static class SceneBuilder
 	}
 
 	/// <summary>
-	/// Opens the main scene (the game's start-up), selects the career level as the map screen
+	/// Opens the main scene (the game's start-up), selects the level of the race mode as the map screen
 	/// does, starts it with RaceManager.StartLevel as the car select screen does, and runs frames
 	/// until the race scene is loaded. Answers the race manager.
 	/// </summary>
@@ -261,6 +261,7 @@ public static class SceneBuilder
 		ui.btnRight = Child("BtnRight", ui.racingWindow);
 		ui.btnAccel = Child("BtnAccel", ui.racingWindow);
 		ui.btnBrake = Child("BtnBrake", ui.racingWindow);
+		ui.btnHandBrake = Child("BtnHandBrake", ui.racingWindow);
 		ui.txtLap = Label("Lap", ui.racingWindow);
 		ui.settingWindow = Child("Setting", go);
 		ui.toggleMusic = Child("ToggleMusic", ui.settingWindow).AddComponent<UIToggle>();

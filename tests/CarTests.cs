@@ -32,12 +32,6 @@ public class CarTests : GameTest
 		return car.carTransform.eulerAngles.y;
 	}
 
-	// the hero's handbrake: the race UI has no button for it
-	class Pad : UserControlInput
-	{
-		public void Set(float steer, bool accel, bool hand) { carSteer = steer; accelKey = accel; handBrake = hand; }
-	}
-
 	[Fact]
 	public void HeroAcceleratesToTopSpeedCoastsAndBrakesToAStop()
 	{
@@ -76,15 +70,17 @@ public class CarTests : GameTest
 		EngineHost.Run(1f);
 		Assert.True(Heading(hero) > h + 5f);
 
-		Pad pad = new GameObject("Pad").AddComponent<Pad>();
-		hero.userInput = pad;
-		pad.Set(0.4f, true, true);
+		Press(ui.btnHandBrake, true);
 		EngineHost.Step();
 		Assert.True(hero.carHandBrake);
 		float v = hero.carSpeedKM;
 		EngineHost.Run(1f);
 		Assert.InRange(v - hero.carSpeedKM, 38f, 40f);	// 18 - 7 m/s²
-		pad.Set(-0.6f, true, true);
+		Press(ui.btnRight, true);
+		EngineHost.Step();
+		Assert.False(hero.carHandBrake);
+		Press(ui.btnHandBrake, false);
+		Press(ui.btnRight, false);
 		EngineHost.Step();
 		Assert.False(hero.carHandBrake);
 	}

@@ -91,6 +91,12 @@ public class RaceTests : GameTest
 		Assert.True(mgr.Resource.lapPlaneReverse.activeSelf);
 		Assert.False(mgr.Resource.lapPlane.activeSelf);
 		Assert.Equal(new Vector2(-1f, 1f), mgr.roadDirectionMat.mainTextureScale);
+
+		RaceConfig.raceMode = "quick";
+		Start(0);	// Q01: one AI, one lap on S05
+		Assert.Equal("RaceScene_S05", Application.loadedLevelName);
+		Assert.Equal(new[] { "AI_08", "Hero" }, System.Array.ConvertAll(mgr.cars, c => c.register.vehicle.name));
+		Assert.Equal(1, RaceManager.levelConfig.circles);
 	}
 
 	[Fact]
@@ -261,11 +267,19 @@ public class RaceTests : GameTest
 		RaceRegister hero = mgr.racer.register;
 		Assert.Equal("Hero", ui.txtStandingNames[0].text);
 		Assert.Equal(Utils.convertTime2String(hero.totalTime), ui.txtStandingTimes[0].text);
-		Assert.Equal("--:--.--", ui.txtStandingTimes[1].text);
+		for (int i = 1; i < 3; i++)
+		{
+			RaceRegister ai = mgr.registers[i];
+			Assert.True(ai.finished);
+			Assert.True(ai.totalTime > hero.totalTime);
+			Assert.Contains(Utils.convertTime2String(ai.totalTime), System.Array.ConvertAll(ui.txtStandingTimes, l => l.text));
+		}
+		Assert.True(mgr.racer.autoDrive);
 		Assert.Equal(1, PlayerPrefs.GetInt("C01_RANK"));
 		float record = PlayerPrefs.GetFloat("C01_RECORD");
 		Assert.Equal(hero.totalTime, record);
-		Assert.Equal(3000, PayConstant.CoinBank);
+		Assert.Equal(4000, PayConstant.CoinBank);	// first place and the new record
+		Assert.Equal("4000", ui.txtCoins.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("pass_level_count"));
 		Assert.Equal(1, Calls("UMeng_FinishLevel", "C01"));
 		foreach (string e in new[] { "Race_1_Pass", "Race_1_1", "Race_1_Cup1" }) Assert.Equal(1, Calls("UMeng_OnEvent", "Pass", e));
@@ -280,7 +294,7 @@ public class RaceTests : GameTest
 		Assert.Equal("Hero", ui.txtStandingNames[2].text);
 		Assert.Equal(1, PlayerPrefs.GetInt("C01_RANK"));
 		Assert.Equal(record, PlayerPrefs.GetFloat("C01_RECORD"));
-		Assert.Equal(4000, PayConstant.CoinBank);
+		Assert.Equal(5000, PayConstant.CoinBank);
 		Assert.Equal(1, PlayerPrefs.GetInt("pass_level_count"));
 		Assert.Equal(1, Calls("UMeng_OnEvent", "Pass", "Race_1_Pass"));
 		Assert.Equal(1, Calls("UMeng_OnEvent", "Pass", "Race_1_Cup3"));
@@ -298,7 +312,7 @@ public class RaceTests : GameTest
 		Assert.Equal(0, Calls("UMeng_FinishLevel", "C02"));
 		Assert.Equal(0, PlayerPrefs.GetInt("pass_level_count"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("C02_PASS", -1));
-		Assert.Equal(4000, PayConstant.CoinBank);
+		Assert.Equal(5500, PayConstant.CoinBank);
 	}
 
 	[Fact]
@@ -315,6 +329,10 @@ public class RaceTests : GameTest
 		UIEventListener.Get(ui.btnBrake).onPress(ui.btnBrake, true);
 		Assert.Equal(1f, ui.CarSteer);
 		Assert.True(ui.BrakeKey);
+		UIEventListener.Get(ui.btnHandBrake).onPress(ui.btnHandBrake, true);
+		Assert.True(ui.HandBrake);
+		UIEventListener.Get(ui.btnHandBrake).onPress(ui.btnHandBrake, false);
+		Assert.False(ui.HandBrake);
 		EngineHost.Tilt(new Vector3(-0.25f, 0f, 0f));
 		EngineHost.Step();
 		Assert.Equal(1f, ui.CarSteer);	// tilt ignored when steering by keys
