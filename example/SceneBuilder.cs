@@ -42,9 +42,9 @@ public static class SceneBuilder
 	}
 
 	/// <summary>
-	/// Opens the main scene (the game's start-up), selects the level of the race mode as the map screen
-	/// does, starts it with RaceManager.StartLevel as the car select screen does, and runs frames
-	/// until the race scene is loaded. Answers the race manager.
+	/// Opens the main scene (the game's start-up), selects the level of the race mode as the map
+	/// screen does, starts it with RaceManager.StartLevel as the car select screen does, and runs
+	/// frames until the race scene is loaded. Answers the race manager.
 	/// </summary>
 	public static RaceManager StartLevel(int level)
 	{

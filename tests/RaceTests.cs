@@ -275,6 +275,9 @@ public class RaceTests : GameTest
 			Assert.Contains(Utils.convertTime2String(ai.totalTime), System.Array.ConvertAll(ui.txtStandingTimes, l => l.text));
 		}
 		Assert.True(mgr.racer.autoDrive);
+		Vector3 line = mgr.racer.carTransform.position;
+		EngineHost.Run(2f);
+		Assert.True(Vector3.Distance(line, mgr.racer.carTransform.position) > 5f);	// drives on by itself
 		Assert.Equal(1, PlayerPrefs.GetInt("C01_RANK"));
 		float record = PlayerPrefs.GetFloat("C01_RECORD");
 		Assert.Equal(hero.totalTime, record);
