@@ -175,14 +175,14 @@ public class EventListen2Map : MonoBehaviour {
         p2 = (int)viewScroll.transform.localPosition.x;
 
         // Snap detection uses the last three sampled x positions: it moved on the frame before (p0
-        // != p1) and has now stopped (p1 == p2) within 20 units of a multiple of itemWidth. With
-        // itemWidth 480, a resting x of -965 gives -965 % 480 = -5, so it snaps, and levelIndex
-        // becomes 965 / 480 = 2 by integer division.
-        if (p0 != p1 && p1 == p2 && Mathf.Abs(p2 % itemWidth) <= 20) {
-            // Scrolling right moves the panel to negative x, so the index is the negated position
-            // over the item width. This assumes the panel rests at x 0 for index 0, as Init sets
-            // it.
-            levelIndex = -p2 / itemWidth;
+        // != p1) and has now stopped (p1 == p2) within 20 units of the nearest multiple of
+        // itemWidth. With itemWidth 480, a resting x of -965 or -959 is nearest slot -2 (x -960),
+        // so it snaps, and levelIndex becomes 2.
+        int slot = Mathf.RoundToInt((float)p2 / itemWidth);
+        if (p0 != p1 && p1 == p2 && Mathf.Abs(p2 - slot * itemWidth) <= 20) {
+            // Scrolling right moves the panel to negative x, so the index is the negated slot.
+            // This assumes the panel rests at x 0 for index 0, as Init sets it.
+            levelIndex = -slot;
             PayLogic.SetCurrentLevelIndex(RaceConfig.raceMode, levelIndex);
             panCup.transform.localPosition = new Vector3(0f, 0f, 0f);
             panResult.transform.localPosition = new Vector3(0f, 0f, 0f);
@@ -193,7 +193,7 @@ public class EventListen2Map : MonoBehaviour {
             // This hides the info while the scroll is still moving and off a slot boundary. The
             // panels are parked at ±300 and the arrows and continue button are disabled until the
             // next snap runs UpdateLevelInfo.
-            if (p0 != p1 && p1 != p2 && Mathf.Abs(p2 % itemWidth) > 20) {
+            if (p0 != p1 && p1 != p2 && Mathf.Abs(p2 - slot * itemWidth) > 20) {
                 btnContinue.GetComponent<UIButton>().enabled = false;
                 btnContinue.GetComponent<UIButtonScale>().enabled = false;
                 bgLight.enabled = false;
@@ -309,9 +309,8 @@ public class EventListen2Map : MonoBehaviour {
             panCupCopper.SetActiveRecursively(false);
         }
         // When fewer than three cups are shown, the cup panel shifts right to recentre them. With
-        // 2 cups it shifts by 40, and with 1 cup by 80. With zero cups the division by cupCount
-        // throws.
-        if (cupCount < 3) {
+        // 2 cups it shifts by 40, and with 1 cup by 80. With zero cups it stays at 0.
+        if (cupCount > 0 && cupCount < 3) {
             panCup.transform.localPosition = new Vector3(80 / cupCount, 0f, 0f);
         }
 

@@ -218,6 +218,14 @@ public class MapTests : GameTest
 		players = Players(m);
 		Assert.Equal(4, players.Length);
 		Assert.Equal(new Vector3(100f, -220f, 0f), players[3].transform.localPosition);
+
+		LevelInfo c01 = RaceConfig.GetLevelInfo(0, "career");
+		c01.ConditionGold = c01.ConditionSilver = c01.ConditionCopper = 0;	// no cups
+		PayLogic.SetCurrentLevelIndex("career", 0);
+		m = Open();
+		Assert.False(m.panCupGold.activeSelf || m.panCupSilver.activeSelf || m.panCupCopper.activeSelf);
+		Assert.Equal(Vector3.zero, m.panCup.transform.localPosition);
+		Assert.Equal(c01.MapNameFull, m.txtMapName.text);
 	}
 
 	[Fact]
@@ -244,6 +252,15 @@ public class MapTests : GameTest
 		Assert.Equal(0f, m.viewScroll.transform.localPosition.x);
 		Assert.Equal(0, Index());
 		Assert.Equal("海滨公路（正向、2圈）", m.txtMapName.text);
+
+		// A drag whose spring comes to rest just short of card 2
+		m.viewScroll.transform.localPosition = new Vector3(-700f, 0f, 0f);
+		EngineHost.Step();
+		m.viewScroll.transform.localPosition = new Vector3(-959.6f, 0f, 0f);
+		EngineHost.Run(0.1f);
+		Assert.Equal(2, Index());
+		Assert.Equal(new Vector3(80f, 0f, 0f), m.panCup.transform.localPosition);
+		Assert.Equal(RaceConfig.GetLevelInfo(2, "career").MapNameFull, m.txtMapName.text);
 	}
 
 	[Fact]
