@@ -750,7 +750,10 @@ public class WMCar : WMCar_2
                 // pickup is consumed by any car.
                 if (!autoDrive)
                 {
-                    sound.PlayToolSound(SoundController.SoundType.EAT_COIN);
+                    if (sound)
+                    {
+                        sound.PlayToolSound(SoundController.SoundType.EAT_COIN);
+                    }
                     register.coins++;
                     other.gameObject.active = false;
                 }

@@ -219,6 +219,9 @@ public class CarTests : GameTest
 		Assert.Equal(0, ai.register.coins);
 		Assert.False(coin0.activeSelf);
 		Assert.True(coin1.activeSelf);
+		hero.sound = null;	// a race manager without a sound object
+		hero.gameObject.SendMessage("OnTriggerEnter", coin1.GetComponent<Collider>());
+		Assert.Equal(2, hero.register.coins);
 	}
 
 	[Fact]
