@@ -228,6 +228,7 @@ public class RaceManager : MonoBehaviour {
 	public static void InitializeSystem() {
 		if(!initalized) {
 			RaceConfig.IntializeLevels();
+			initalized = true;
 		}
 	}
 	

@@ -12,6 +12,6 @@ public class GameTest
 	{
 		EngineHost.Reset();
 		RaceConfig.raceMode = "career";
-		RaceManager.InitializeSystem();
+		RaceConfig.IntializeLevels();
 	}
 }
