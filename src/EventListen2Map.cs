@@ -80,12 +80,12 @@ public class EventListen2Map : MonoBehaviour {
         soundBackground = GameObject.FindGameObjectWithTag("SoundBackground");
         if (null != soundBackground) {
             switch (GameSettings.MusicSwitch) {
-            case 1:
+            case (int)GameSettings.SwitchEnum.ON:
                 if (!soundBackground.audio.isPlaying) {
                     soundBackground.audio.Play();
                 }
                 break;
-            case 0:
+            case (int)GameSettings.SwitchEnum.OFF:
                 if (soundBackground.audio.isPlaying) {
                     soundBackground.audio.Stop();
                 }

@@ -191,7 +191,7 @@ public class PayConstant {
 		CreateObjPay();
 		
 		Payment.Log(TAG, "CoinNotEnoughDialogConfirmed " );
-		Payment.Pay(payPointNum, PayWithCoinResultCallback, (int) 0);
+		Payment.Pay(payPointNum, PayWithCoinResultCallback, 0);
 	}
 	
 	private static void CoinNotEnoughDialogCanceled(GameObject btn)
@@ -211,7 +211,7 @@ public class PayConstant {
 		CreateObjPay();
 		
 		Payment.Log(TAG, "PayWithRmbDialogConfirmed" );
-		Payment.Pay(payPointNum, PayWithRmbResultCallback, (int) 0);
+		Payment.Pay(payPointNum, PayWithRmbResultCallback, 0);
 	}
 	
 	private static void CallPayDelegate(bool isSuccess, int code, int data){

@@ -348,7 +348,7 @@ public class RaceManager : MonoBehaviour {
 	
 	public void SwitchCameraView() {
 		// Stores the view about to be selected, since it is read before SwitchView toggles it.
-		GameSettings.ViewIndex = carCamera.IsThirdView ? 1 : 0;
+		GameSettings.ViewIndex = carCamera.IsThirdView ? (int)GameSettings.ViewIndexEnum.Near : (int)GameSettings.ViewIndexEnum.Far;
 		carCamera.SwitchView();
 	}
 	

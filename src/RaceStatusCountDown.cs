@@ -24,7 +24,7 @@ public class RaceStatusCountDown : RaceStatusItem {
 		if(to != RaceStatus.Racing) {
 			mgr.sound.StopToolSound();
 		}	
-		if(GameSettings.ViewIndex == 1) {
+		if(GameSettings.ViewIndex == (int)GameSettings.ViewIndexEnum.Near) {
 			mgr.SetCameraView(false);
 		}	
 	}	
