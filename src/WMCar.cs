@@ -735,9 +735,8 @@ public class WMCar : WMCar_2
                 {
                     sound.PlayToolSound(SoundController.SoundType.EAT_NITRO);
                 }
-                // Picking up nitro sets the tank to 31, replacing the old amount rather than
-                // adding to it.
-                nitro = 31f;
+                // Picking up nitro fills the tank, replacing the old amount rather than adding to it.
+                nitro = NITRO_MAX;
 
                 PlayNitroEatParticle(other.transform);
 

@@ -14,7 +14,7 @@ public class WMCar_2 : WMCar_1
     private const float DRIFT_MAX_ANGLE = 40;
     private const float DRIFT_ANGLE_SPEED = 80;
     //nitro: most held, refill per second, burn per second, acceleration ratio while firing
-    private const float NITRO_MAX = 31;
+    protected const float NITRO_MAX = 31;
     private const float NITRO_ADD_SPEED = 1;
     private const float NITRO_BURN_SPEED = 10;
     private const float NITRO_ACCELERATION_RATIO = 3;
