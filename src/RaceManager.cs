@@ -310,12 +310,12 @@ public class RaceManager : MonoBehaviour {
 	public static void StartLevel(RaceConfig config, RaceConfig.VehicleInfo vehicle, int position) {
 		levelConfig = config;
 		heroVehicle = vehicle;
-		// This counts AIs only, so heroPosition may equal it, the last grid slot.
-		int playerCount = levelConfig.GetAICount();
+		// heroPosition may equal the AI count, the last grid slot.
+		int aiCount = levelConfig.GetAICount();
 		if(position < 0){
 			heroPosition = 0;
-		} else if(position > playerCount) {
-			heroPosition = playerCount;
+		} else if(position > aiCount) {
+			heroPosition = aiCount;
 		} else heroPosition = position;
 		
 		Constant.LoadLevelByLoading(null, levelConfig.roadName);
@@ -327,11 +327,11 @@ public class RaceManager : MonoBehaviour {
 		// 将英雄车载入，使用位置控制
 		vehicle.isHero = true;
 		
-		int playerCount = levelConfig.GetAICount();
+		int aiCount = levelConfig.GetAICount();
 		if(position < 0){
 			heroPosition = 0;
-		} else if(position > playerCount) {
-			heroPosition = playerCount;
+		} else if(position > aiCount) {
+			heroPosition = aiCount;
 		} else heroPosition = position;
 		// Unlike StartLevel, this marks the vehicle as hero and loads the scene directly by road
 		// id.

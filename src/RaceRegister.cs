@@ -62,9 +62,9 @@ public class RaceRegister{
 		}
 		finished = true;
 		// 将后面的圈记为表中程
-		float f = timeRecords[currentLap] * lapDistance / currentDistance;
+		float lapTime = timeRecords[currentLap] * lapDistance / currentDistance;
 		for(int i = currentLap ; i < RaceManager.levelConfig.circles; i++) {
-			timeRecords[i] = f;
+			timeRecords[i] = lapTime;
 		}
 		UpdateTotalTime();
 	}
