@@ -97,8 +97,7 @@ public class EventListen2Map : MonoBehaviour {
         txtHeroName.text = PlayerPrefs.GetString("hero_name", "Hero");
         picIconName.spriteName = PlayerPrefs.GetString("hero_icon", "head_u_01");
         txtInstanceCount.text = PlayerPrefs.GetInt("pass_level_count", 0) + " / " + RaceConfig.LevelShowList2Career.Count;
-        int coinCount = PayConstant.CoinBank;
-        txtCoinCount.text = coinCount.ToString();
+        txtCoinCount.text = PayConstant.CoinBank.ToString();
 
         // Frames are yielded between phases so the header shows before the item instantiation loop
         // runs.
@@ -222,16 +221,15 @@ public class EventListen2Map : MonoBehaviour {
             elapsed2ViewScroll += Time.deltaTime;
             if (elapsed2ViewScroll < duration2ViewScroll) {
                 Vector3 t_newPos = new Vector3();
-                float t_elapsed = elapsed2ViewScroll;
-                t_newPos.x = Easing.Linear(t_elapsed, sourceViewScrollPos.x, deltaViewScrollPos.x, duration2ViewScroll);
-                t_newPos.y = Easing.Linear(t_elapsed, sourceViewScrollPos.y, deltaViewScrollPos.y, duration2ViewScroll);
-                t_newPos.z = Easing.Linear(t_elapsed, sourceViewScrollPos.z, deltaViewScrollPos.z, duration2ViewScroll);
+                t_newPos.x = Easing.Linear(elapsed2ViewScroll, sourceViewScrollPos.x, deltaViewScrollPos.x, duration2ViewScroll);
+                t_newPos.y = Easing.Linear(elapsed2ViewScroll, sourceViewScrollPos.y, deltaViewScrollPos.y, duration2ViewScroll);
+                t_newPos.z = Easing.Linear(elapsed2ViewScroll, sourceViewScrollPos.z, deltaViewScrollPos.z, duration2ViewScroll);
                 viewScroll.transform.localPosition = t_newPos;
                 Vector4 t_newClipRange = new Vector4();
-                t_newClipRange.x = Easing.Linear(t_elapsed, sourceViewScrollClipRange.x, deltaViewScrollClipRange.x, duration2ViewScroll);
-                t_newClipRange.y = Easing.Linear(t_elapsed, sourceViewScrollClipRange.y, deltaViewScrollClipRange.y, duration2ViewScroll);
-                t_newClipRange.z = Easing.Linear(t_elapsed, sourceViewScrollClipRange.z, deltaViewScrollClipRange.z, duration2ViewScroll);
-                t_newClipRange.w = Easing.Linear(t_elapsed, sourceViewScrollClipRange.w, deltaViewScrollClipRange.w, duration2ViewScroll);
+                t_newClipRange.x = Easing.Linear(elapsed2ViewScroll, sourceViewScrollClipRange.x, deltaViewScrollClipRange.x, duration2ViewScroll);
+                t_newClipRange.y = Easing.Linear(elapsed2ViewScroll, sourceViewScrollClipRange.y, deltaViewScrollClipRange.y, duration2ViewScroll);
+                t_newClipRange.z = Easing.Linear(elapsed2ViewScroll, sourceViewScrollClipRange.z, deltaViewScrollClipRange.z, duration2ViewScroll);
+                t_newClipRange.w = Easing.Linear(elapsed2ViewScroll, sourceViewScrollClipRange.w, deltaViewScrollClipRange.w, duration2ViewScroll);
                 viewScroll.GetComponent<UIPanel>().clipRange = t_newClipRange;
             } else {
                 elapsed2ViewScroll = 0f;
