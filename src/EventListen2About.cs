@@ -3,11 +3,11 @@ using System;
 
 public class EventListen2About : MonoBehaviour
 {
-    public UnityEngine.GameObject btnBack;
-    public UnityEngine.GameObject btnFeedback;
-    public UnityEngine.GameObject imgLogo;
+    public GameObject btnBack;
+    public GameObject btnFeedback;
+    public GameObject imgLogo;
     public UILabel labelTitle;
-    public UnityEngine.GameObject panelInformation;
+    public GameObject panelInformation;
     public UILabel txtVer;
     public UILabel txtQQGroup;
     public UILabel txtWeChat;

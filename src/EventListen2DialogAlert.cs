@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class EventListen2DialogAlert : MonoBehaviour
 {
-    public UnityEngine.GameObject btnConfirm;
-    public UnityEngine.GameObject btnCancel;
-    public UnityEngine.GameObject btnClose;
+    public GameObject btnConfirm;
+    public GameObject btnCancel;
+    public GameObject btnClose;
     public UILabel txtMsg;
     public UILabel txtBtn1;
     public UILabel txtBtn2;
@@ -16,8 +16,8 @@ public class EventListen2DialogAlert : MonoBehaviour
     /// Static, so only one alert exists at a time and the static helpers can reach it without an
     /// instance.
     /// </summary>
-    private static UnityEngine.GameObject uiRoot;
-    private static UnityEngine.GameObject dialogAlert;
+    private static GameObject uiRoot;
+    private static GameObject dialogAlert;
 
     private static string PREFAB_PATH = "Prefabs/UI/DialogAlert";
     
@@ -64,8 +64,8 @@ public class EventListen2DialogAlert : MonoBehaviour
             dialogAlert.transform.localEulerAngles = new Vector3(0, 0, 0);
             
             //这里为了防止新添加的提示框层级的与父控件不一致需要预先设置下
-            UnityEngine.Transform[] children = dialogAlert.GetComponentsInChildren<UnityEngine.Transform>();
-            foreach (UnityEngine.Transform child in children)
+            Transform[] children = dialogAlert.GetComponentsInChildren<Transform>();
+            foreach (Transform child in children)
             {
                 child.gameObject.layer = uiRoot.layer;
             }

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class EventListen2DialogPause : MonoBehaviour
 {
-    public UnityEngine.GameObject btnContinue;
-    public UnityEngine.GameObject btnRestart;
-    public UnityEngine.GameObject btnSetting;
-    public UnityEngine.GameObject btnQuit;
+    public GameObject btnContinue;
+    public GameObject btnRestart;
+    public GameObject btnSetting;
+    public GameObject btnQuit;
 
 	void Awake()
     {	

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class EventListen2DialogQuit : MonoBehaviour
 {
-    public UnityEngine.GameObject btnClose;
-    public UnityEngine.GameObject btnConfirm;
-    public UnityEngine.GameObject btnCancel;
+    public GameObject btnClose;
+    public GameObject btnConfirm;
+    public GameObject btnCancel;
 
     void Awake()
     {
