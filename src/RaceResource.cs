@@ -39,8 +39,8 @@ public class RaceResource : MonoBehaviour {
 		// The manager is created last, because its Setup needs the sound controller and the
 		// camera.
 		obj = Instantiate(raceManager, this.transform.position, this.transform.rotation) as GameObject;		
-		RaceManager racer = obj.GetComponent<RaceManager>();
-		racer.Setup(this, sound);	
+		RaceManager mgr = obj.GetComponent<RaceManager>();
+		mgr.Setup(this, sound);	
 	}
 
 	public AudioClip BackgroundMusic {
