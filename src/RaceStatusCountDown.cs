@@ -8,7 +8,7 @@ public class RaceStatusCountDown : RaceStatusItem {
 	// ready init. start the time after status racing
 	public RaceStatusCountDown(RaceManager mgr, RaceStatus next): base(mgr, next) {}
 	
-	public override void Enter(RaceStatus f) {	
+	public override void Enter(RaceStatus from) {	
 		mgr.StopTheTime();
 		countdownClockTime = Time.realtimeSinceStartup;	
 		// start the engine

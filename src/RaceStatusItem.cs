@@ -17,7 +17,7 @@ public class RaceStatusItem
 		mgr.SwitchStatus(next);
 	}
 	
-	public virtual void Enter(RaceStatus f) {}
+	public virtual void Enter(RaceStatus from) {}
 	public virtual void Leave(RaceStatus to) {}
 	public virtual void Update() {}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 public class RaceStatusPaused : RaceStatusItem {
 	public RaceStatusPaused(RaceManager mgr, RaceStatus next): base(mgr, next) {}
 	
-	public override void Enter(RaceStatus f) {	
+	public override void Enter(RaceStatus from) {	
 		// stop timer
 		mgr.StopTheTime();
 		// show menu ui

@@ -29,7 +29,7 @@ public class RaceStatusPreview : RaceStatusItem {
 		roadWidth = mgr.RoadWidth - 8;
 	}
 	
-	public override void Enter(RaceStatus f) {
+	public override void Enter(RaceStatus from) {
 		// stop timer
 		mgr.StopTheTime();
 		// time scale slow

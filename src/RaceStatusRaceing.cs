@@ -3,11 +3,11 @@ using UnityEngine;
 public class RaceStatusRaceing : RaceStatusItem {
 	public RaceStatusRaceing(RaceManager mgr, RaceStatus next): base(mgr, next) {}
 	
-	public override void Enter(RaceStatus f) {
+	public override void Enter(RaceStatus from) {
 		// resume timer 
 		mgr.ResumeTheTime();
 		// show ui
-		mgr.raceUI.ShowRacingWindow(f == RaceStatus.Ready);
+		mgr.raceUI.ShowRacingWindow(from == RaceStatus.Ready);
 		// screen
 		mgr.ScreenNeverSleep();
 	}

@@ -4,7 +4,7 @@ public class RaceStatusStoped : RaceStatusItem {
 	
 	public RaceStatusStoped(RaceManager mgr, RaceStatus next): base(mgr, next) {}
 	
-	public override void Enter(RaceStatus f) {
+	public override void Enter(RaceStatus from) {
 		int count = mgr.PlayerCount;
 		WMCar[] cars = mgr.cars;
 		for (int i = 0 ; i < count; i++) {
