@@ -92,7 +92,7 @@ public class EventListen2About : MonoBehaviour
     {
         PlatformUtil.ShowFeedBack();
     }
-    double time01 = 0,time02 = 0;
+    double lastClickTime = 0,clickTime = 0;
     int clickCount = 0;
     /// <summary>
     /// Tapping the logo more than ten times with under 500 ms between taps replaces the version
@@ -103,8 +103,8 @@ public class EventListen2About : MonoBehaviour
         DateTime nowTime = DateTime.Now;
         // Converts the tick count to milliseconds, giving an absolute time only used for
         // differences between taps.
-        time02 = new TimeSpan(nowTime.Ticks).TotalMilliseconds; 
-        if ((time02 - time01) < 500)
+        clickTime = new TimeSpan(nowTime.Ticks).TotalMilliseconds; 
+        if ((clickTime - lastClickTime) < 500)
         {
             clickCount ++;
         }
@@ -116,7 +116,7 @@ public class EventListen2About : MonoBehaviour
         {
             txtVer.text = PayConstant.GetPayChannel();
         }
-        time01 = time02;
+        lastClickTime = clickTime;
     }
 
     void OpenURL(GameObject button)
